@@ -1,0 +1,12 @@
+// The host's part: an in-memory CRM organization runs the solution's activities and plug-ins on a few records.
+using System;
+using System.Collections.Generic;
+using CrmStandIn;
+using Lorvetro.Crm.Tools.ValidateField;
+using Microsoft.Xrm.Sdk;
+
+var organization = new Organization();
+var contact = new EntityReference("contact", organization.Create(new Entity("contact") { ["fullname"] = "Sara Ahmadi" }));
+
+var outputs = organization.RunActivity(new IsValidNationalCode(), contact, new Dictionary<string, object> { ["NationalCode"] = "0499370899" });
+Console.WriteLine("IsValidNationalCode(0499370899): " + outputs["Validation"]);
