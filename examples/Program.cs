@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using CrmStandIn;
+using Lorvetro.Crm.Tools.CustomActivity;
 using Lorvetro.Crm.Tools.ValidateField;
 using Microsoft.Xrm.Sdk;
 
@@ -10,3 +11,8 @@ var contact = new EntityReference("contact", organization.Create(new Entity("con
 
 var outputs = organization.RunActivity(new IsValidNationalCode(), contact, new Dictionary<string, object> { ["NationalCode"] = "0499370899" });
 Console.WriteLine("IsValidNationalCode(0499370899): " + outputs["Validation"]);
+
+var party = new Entity("activityparty") { ["partyid"] = contact };
+var call = new EntityReference("phonecall", organization.Create(new Entity("phonecall") { ["to"] = new EntityCollection { Entities = { party } } }));
+outputs = organization.RunActivity(new ConvertPartyListToEntityActivity(), call, new Dictionary<string, object> { ["PartiListAttributeNameArgument"] = "to" });
+Console.WriteLine("ConvertPartyListToEntity, Contact: " + ((EntityReference)outputs["ContactOutArgument"]).Id + " (the call's first party " + contact.Id + ")");

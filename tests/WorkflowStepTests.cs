@@ -12,30 +12,8 @@ using Xunit;
 
 namespace Tests
 {
-    public class WorkflowStepTests
+    public class WorkflowStepTests : CrmTest
     {
-        private readonly Organization organization = new Organization();
-
-        private EntityReference CreateRecord(string logicalName, params (string Name, object Value)[] attributes)
-        {
-            var entity = new Entity(logicalName);
-            foreach (var attribute in attributes)
-            {
-                entity[attribute.Name] = attribute.Value;
-            }
-            return new EntityReference(logicalName, organization.Create(entity));
-        }
-
-        private static EntityCollection PartyList(params EntityReference[] parties)
-        {
-            return new EntityCollection(parties.Select(p => new Entity("activityparty") { ["partyid"] = p }).ToList());
-        }
-
-        private static Dictionary<string, object> Inputs(params (string Name, object Value)[] inputs)
-        {
-            return inputs.ToDictionary(i => i.Name, i => i.Value);
-        }
-
         [Fact]
         public void PartyListMapperWritesFirstPartyToLookupOfItsType()
         {

@@ -95,6 +95,10 @@ namespace CrmStandIn
             SetDefault(stored, "statuscode", new OptionSetValue(1));
             SetDefault(stored, "createdon", DateTime.UtcNow);
             SetDefault(stored, "ownerid", new EntityReference("systemuser", UserId));
+            foreach (var attribute in stored.Attributes.Where(a => a.Value is EntityCollection).ToList())
+            {
+                stored[attribute.Key] = KeepParties(stored, null, (EntityCollection)attribute.Value);
+            }
             Table(stored.LogicalName)[stored.Id] = stored;
             RunSteps("Create", target.LogicalName, target.Id, target, 40, shared, null);
             return target.Id;
@@ -114,7 +118,9 @@ namespace CrmStandIn
             var stored = Find(entity.LogicalName, entity.Id);
             foreach (var attribute in target.Attributes)
             {
-                stored[attribute.Key] = CloneValue(attribute.Value);
+                stored[attribute.Key] = attribute.Value is EntityCollection parties
+                    ? KeepParties(stored, stored.GetAttributeValue<EntityCollection>(attribute.Key), parties)
+                    : CloneValue(attribute.Value);
             }
             stored["modifiedon"] = DateTime.UtcNow;
             RunSteps("Update", target.LogicalName, target.Id, target, 40, shared, preImage);
@@ -375,6 +381,30 @@ namespace CrmStandIn
             {
                 entity[attribute] = value;
             }
+        }
+
+        /// <summary>Keeps the parties of a party list as activityparty records with their own ids, as CRM does.</summary>
+        private EntityCollection KeepParties(Entity activity, EntityCollection previous, EntityCollection parties)
+        {
+            if (parties.Entities.Any(p => p.LogicalName != "activityparty"))
+            {
+                return (EntityCollection)CloneValue(parties);
+            }
+            foreach (var party in previous?.Entities ?? Enumerable.Empty<Entity>())
+            {
+                Table("activityparty").Remove(party.Id);
+            }
+            var kept = new EntityCollection { EntityName = "activityparty" };
+            foreach (var party in parties.Entities)
+            {
+                var record = Clone(party);
+                record.Id = Guid.NewGuid();
+                record["activitypartyid"] = record.Id;
+                record["activityid"] = new EntityReference(activity.LogicalName, activity.Id);
+                Table("activityparty")[record.Id] = record;
+                kept.Entities.Add(Clone(record));
+            }
+            return kept;
         }
 
         private Entity Project(Entity entity, ColumnSet columns)

@@ -1,6 +1,9 @@
 using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Client;
 using Microsoft.Xrm.Sdk.Query;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Lorvetro.Crm.Tools.CustomActivity.Adapter
 {
@@ -8,6 +11,14 @@ namespace Lorvetro.Crm.Tools.CustomActivity.Adapter
     {
         public CreatePriceListItemAdaptor()
         {
+        }
+
+        /// <summary>
+        /// Retrieves the price list items (productpricelevel) of a price list
+        /// </summary>
+        public List<Entity> RetrievePriceListItemsByPriceListId(OrganizationServiceContext context, Guid priceListId)
+        {
+            return context.CreateQuery("productpricelevel").Where(e => e.GetAttributeValue<EntityReference>("pricelevelid").Id == priceListId).ToList();
         }
     }
 }
