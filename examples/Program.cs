@@ -2,9 +2,13 @@
 using System;
 using System.Collections.Generic;
 using CrmStandIn;
+using Lorvetro.Crm.Reporting.Helper;
 using Lorvetro.Crm.Tools.CustomActivity;
 using Lorvetro.Crm.Tools.ValidateField;
 using Microsoft.Xrm.Sdk;
+
+Console.OutputEncoding = System.Text.Encoding.UTF8;
+Console.WriteLine("Report: 2024-03-20 is " + PersianTools.GetPersianDate(new DateTime(2024, 3, 20), PersianDateMode.Month) + "; 1250 is " + PersianTools.GetNumberInWord(1250));
 
 var organization = new Organization();
 var contact = new EntityReference("contact", organization.Create(new Entity("contact") { ["fullname"] = "Sara Ahmadi" }));

@@ -75,7 +75,7 @@ namespace Lorvetro.Crm.Reporting.Helper
         {
             PersianCalendar persian_calendar = new PersianCalendar();
 
-            DateTimeFormatInfo date_time_format_Info = new DateTimeFormatInfo();
+            DateTimeFormatInfo date_time_format_Info = new CultureInfo("fa-IR").DateTimeFormat;
             date_time_format_Info.Calendar = persian_calendar;
 
             CultureInfo culture_info = new CultureInfo("fa-IR");
