@@ -6,6 +6,8 @@ using Lorvetro.Crm.Reporting.Helper;
 using Lorvetro.Crm.Tools.CustomActivity;
 using Lorvetro.Crm.Tools.ValidateField;
 using Microsoft.Xrm.Sdk;
+using SilverCRMHelper;
+using System.Windows.Browser;
 
 Console.OutputEncoding = System.Text.Encoding.UTF8;
 Console.WriteLine("Report: 2024-03-20 is " + PersianTools.GetPersianDate(new DateTime(2024, 3, 20), PersianDateMode.Month) + "; 1250 is " + PersianTools.GetNumberInWord(1250));
@@ -20,3 +22,18 @@ var party = new Entity("activityparty") { ["partyid"] = contact };
 var call = new EntityReference("phonecall", organization.Create(new Entity("phonecall") { ["to"] = new EntityCollection { Entities = { party } } }));
 outputs = organization.RunActivity(new ConvertPartyListToEntityActivity(), call, new Dictionary<string, object> { ["PartiListAttributeNameArgument"] = "to" });
 Console.WriteLine("ConvertPartyListToEntity, Contact: " + ((EntityReference)outputs["ContactOutArgument"]).Id + " (the call's first party " + contact.Id + ")");
+
+// A CRM form page as the browser hands it to a Silverlight control: Xrm.Page with its entity and context.
+var entity = new ScriptObject();
+entity.SetProperty("getEntityName", new Func<object[], object>(args => "account"));
+var data = new ScriptObject();
+data.SetProperty("entity", entity);
+var context = new ScriptObject();
+context.SetProperty("getServerUrl", new Func<object[], object>(args => "http://crm.local/Lorvetro/"));
+var page = new ScriptObject();
+page.SetProperty("data", data);
+page.SetProperty("context", context);
+var xrm = new ScriptObject();
+xrm.SetProperty("Page", page);
+HtmlPage.Window.SetProperty("Xrm", xrm);
+Console.WriteLine("Form helper: entity " + CRMFormHelper.getEntityName() + " on server " + ServerUtility.GetServerUrl());
