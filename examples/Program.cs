@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using CrmStandIn;
 using Lorvetro.Crm.Reporting.Helper;
 using Lorvetro.Crm.Tools.CustomActivity;
+using Lorvetro.timeSys.Plugins;
+using Lorvetro.timeSys.Plugins.timeSysWebApi;
 using Lorvetro.Crm.Tools.ValidateField;
 using Microsoft.Xrm.Sdk;
 using SilverCRMHelper;
@@ -37,3 +39,28 @@ var xrm = new ScriptObject();
 xrm.SetProperty("Page", page);
 HtmlPage.Window.SetProperty("Xrm", xrm);
 Console.WriteLine("Form helper: entity " + CRMFormHelper.getEntityName() + " on server " + ServerUtility.GetServerUrl());
+
+// timeSys: the job-schedule plug-ins registered as CRM runs them, sending to a scheduler on this machine.
+using (var scheduler = new TimeSysServer())
+{
+    foreach (var message in new[] { "Create", "Update", "Delete" })
+    {
+        organization.RegisterPlugin(new JobScheduleValidationPlugin(null, null), message, "lorvetro_jobschedule", 20, "PreImage");
+        organization.RegisterPlugin(new JobSchedulePlugin(null, null), message, "lorvetro_jobschedule", 20, "PreImage");
+        organization.RegisterPlugin(new JobErrorCreationPlugin(null, null), message, "lorvetro_jobschedule", 40, "PreImage");
+    }
+    organization.Create(new Entity("lorvetro_timesyssetting") { ["lorvetro_webserviceurl"] = scheduler.BaseAddress });
+    var scheduleId = organization.Create(new Entity("lorvetro_jobschedule")
+    {
+        ["lorvetro_title"] = "Follow-up call",
+        ["lorvetro_jobid"] = "FollowUp",
+        ["lorvetro_type"] = new OptionSetValue((int)JobScheduleType.SingleRun),
+        ["lorvetro_sourcetype"] = new OptionSetValue((int)JobScheduleSourceType.SingleEntity),
+        ["lorvetro_entitydynamicurl"] = "https://crm.local/main.aspx?etc=2&id=" + contact.Id,
+        ["lorvetro_startdate"] = DateTime.Now.AddDays(1),
+        ["lorvetro_isuser"] = true,
+        ["statuscode"] = new OptionSetValue((int)JobScheduleStatusReason.Active)
+    });
+    var (action, sent) = scheduler.Received[0];
+    Console.WriteLine("timeSys received " + action + " of schedule " + scheduleId + " for " + sent.GetProperty("EntityLogicalName") + " " + sent.GetProperty("SingleEntityId") + ": " + scheduler.States[scheduleId]);
+}

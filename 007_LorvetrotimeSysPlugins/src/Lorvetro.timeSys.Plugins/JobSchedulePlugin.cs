@@ -3,6 +3,7 @@ using Lorvetro.timeSys.Plugins.Helper;
 using Lorvetro.timeSys.Plugins.Models;
 using Lorvetro.timeSys.Plugins.Repository;
 using Lorvetro.timeSys.Plugins.Resources;
+using Lorvetro.timeSys.Plugins.timeSysWebApi;
 using Lorvetro.timeSys.Plugins.WebService;
 using Microsoft.Xrm.Sdk;
 using System;

@@ -3,6 +3,7 @@ using Lorvetro.timeSys.Plugins.Helper;
 using Lorvetro.timeSys.Plugins.Models;
 using Lorvetro.timeSys.Plugins.Repository;
 using Lorvetro.timeSys.Plugins.Resources;
+using Lorvetro.timeSys.Plugins.timeSysWebApi;
 using Microsoft.Xrm.Sdk;
 using System;
 using System.Text;
