@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CrmStandIn;
 using Lorvetro.Crm.Reporting.Helper;
 using Lorvetro.Crm.Tools.CustomActivity;
+using Lorvetro.smSys.Plugins;
 using Lorvetro.timeSys.Plugins;
 using Lorvetro.timeSys.Plugins.timeSysWebApi;
 using Lorvetro.Crm.Tools.ValidateField;
@@ -63,4 +64,31 @@ using (var scheduler = new TimeSysServer())
     });
     var (action, sent) = scheduler.Received[0];
     Console.WriteLine("timeSys received " + action + " of schedule " + scheduleId + " for " + sent.GetProperty("EntityLogicalName") + " " + sent.GetProperty("SingleEntityId") + ": " + scheduler.States[scheduleId]);
+}
+
+// smSys: an SMS from a user to the contact, sent through the smSys server on this machine.
+using (var smSys = new SmSysServer())
+{
+    organization.RegisterEntity("lorvetro_sms", 10100, isActivity: true);
+    organization.RegisterPlugin(new SmsPlugin(null, null), "Create", "lorvetro_sms", 20, "lorvetro_sms");
+    organization.RegisterPlugin(new SmsPlugin(null, null), "Update", "lorvetro_sms", 20, "lorvetro_sms");
+    var setting = new EntityReference("lorvetro_smsyssetting", organization.Create(new Entity("lorvetro_smsyssetting")
+    {
+        ["lorvetro_isdefault"] = true, ["lorvetro_smsysaddress"] = smSys.BaseAddress + "SmsCommandService.svc", ["lorvetro_maxmessagelength"] = 160,
+        ["lorvetro_addcountrycode"] = true, ["lorvetro_countrycode"] = "98"
+    }));
+    smSys.Credits[setting.Id.ToString()] = 100;
+    organization.Create(new Entity("lorvetro_smsline") { ["lorvetro_number"] = "30001234", ["lorvetro_setting"] = setting });
+    organization.Update(new Entity("contact", contact.Id) { ["mobilephone"] = "0912 345 6789" });
+    var sender = new EntityReference("systemuser", organization.Create(new Entity("systemuser") { ["fullname"] = "Ali Rezaei" }));
+    var smsId = organization.Create(new Entity("lorvetro_sms")
+    {
+        ["from"] = new EntityCollection { Entities = { new Entity("activityparty") { ["partyid"] = sender } } },
+        ["to"] = new EntityCollection { Entities = { new Entity("activityparty") { ["partyid"] = contact } } },
+        ["lorvetro_message"] = "Your appointment is tomorrow at 10."
+    });
+    organization.Update(new Entity("lorvetro_sms", smsId) { ["lorvetro_triggersend"] = true });
+    var sms = organization.Retrieve("lorvetro_sms", smsId, new Microsoft.Xrm.Sdk.Query.ColumnSet(true));
+    Console.WriteLine("smSys: SMS to " + sms.GetAttributeValue<string>("lorvetro_recipientno") + " from " + sms.GetAttributeValue<string>("lorvetro_senderno")
+        + ", status " + sms.GetAttributeValue<OptionSetValue>("statuscode").Value + ": " + sms.GetAttributeValue<string>("lorvetro_sendresult"));
 }

@@ -82,6 +82,7 @@ namespace Lorvetro.smSys.Plugins.smSysServiceReference {
         public SmsCommandServiceClient() {
         }
 
+#if NETFRAMEWORK
         public SmsCommandServiceClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -94,6 +95,7 @@ namespace Lorvetro.smSys.Plugins.smSysServiceReference {
                 base(endpointConfigurationName, remoteAddress) {
         }
 
+#endif
         public SmsCommandServiceClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }
