@@ -72,13 +72,14 @@ using (var smSys = new SmSysServer())
     organization.RegisterEntity("lorvetro_sms", 10100, isActivity: true);
     organization.RegisterPlugin(new SmsPlugin(null, null), "Create", "lorvetro_sms", 20, "lorvetro_sms");
     organization.RegisterPlugin(new SmsPlugin(null, null), "Update", "lorvetro_sms", 20, "lorvetro_sms");
+    organization.RegisterPlugin(new BulkSmsPlugin(null, null), "Update", "lorvetro_bulksms", 20, "lorvetro_bulksms");
     var setting = new EntityReference("lorvetro_smsyssetting", organization.Create(new Entity("lorvetro_smsyssetting")
     {
         ["lorvetro_isdefault"] = true, ["lorvetro_smsysaddress"] = smSys.BaseAddress + "SmsCommandService.svc", ["lorvetro_maxmessagelength"] = 160,
         ["lorvetro_addcountrycode"] = true, ["lorvetro_countrycode"] = "98"
     }));
     smSys.Credits[setting.Id.ToString()] = 100;
-    organization.Create(new Entity("lorvetro_smsline") { ["lorvetro_number"] = "30001234", ["lorvetro_setting"] = setting });
+    var line = new EntityReference("lorvetro_smsline", organization.Create(new Entity("lorvetro_smsline") { ["lorvetro_number"] = "30001234", ["lorvetro_setting"] = setting }));
     organization.Update(new Entity("contact", contact.Id) { ["mobilephone"] = "0912 345 6789" });
     var sender = new EntityReference("systemuser", organization.Create(new Entity("systemuser") { ["fullname"] = "Ali Rezaei" }));
     var smsId = organization.Create(new Entity("lorvetro_sms")
@@ -91,4 +92,15 @@ using (var smSys = new SmSysServer())
     var sms = organization.Retrieve("lorvetro_sms", smsId, new Microsoft.Xrm.Sdk.Query.ColumnSet(true));
     Console.WriteLine("smSys: SMS to " + sms.GetAttributeValue<string>("lorvetro_recipientno") + " from " + sms.GetAttributeValue<string>("lorvetro_senderno")
         + ", status " + sms.GetAttributeValue<OptionSetValue>("statuscode").Value + ": " + sms.GetAttributeValue<string>("lorvetro_sendresult"));
+
+    // A bulk SMS to a dynamic marketing list of contacts.
+    var list = new EntityReference("list", organization.Create(new Entity("list") { ["membertype"] = 2, ["type"] = true, ["query"] = "<fetch><entity name='contact'/></fetch>" }));
+    var bulkSmsId = organization.Create(new Entity("lorvetro_bulksms")
+    {
+        ["lorvetro_name"] = "Nowruz", ["lorvetro_message"] = "Happy Nowruz!", ["lorvetro_lineref"] = line, ["lorvetro_marketinglistref"] = list,
+        ["ownerid"] = sender, ["statuscode"] = new OptionSetValue(276160000)
+    });
+    organization.Update(new Entity("lorvetro_bulksms", bulkSmsId) { ["lorvetro_triggersend"] = true });
+    var bulkSms = organization.Retrieve("lorvetro_bulksms", bulkSmsId, new Microsoft.Xrm.Sdk.Query.ColumnSet(true));
+    Console.WriteLine("smSys: bulk SMS status " + bulkSms.GetAttributeValue<OptionSetValue>("statuscode").Value + ": " + bulkSms.GetAttributeValue<string>("lorvetro_resultmessage"));
 }

@@ -9,49 +9,9 @@ using Xunit;
 
 namespace Tests
 {
-    public class SmsPluginTests : CrmTest, IDisposable
+    public class SmsPluginTests : SmSysTest
     {
         private const int SendToSmSys = 276160007, RetrySendToSmSys = 276160008, Failed = 276160011;
-        protected readonly SmSysServer server = new SmSysServer();
-        protected readonly EntityReference defaultSetting, defaultLine, policySetting, userLine, user, contact;
-
-        public SmsPluginTests()
-        {
-            organization.RegisterEntity("lorvetro_sms", 10100, isActivity: true);
-            foreach (var message in new[] { "Create", "Update" })
-            {
-                organization.RegisterPlugin(new SmsPlugin(null, null), message, "lorvetro_sms", 20, "lorvetro_sms");
-            }
-            defaultSetting = CreateSetting(("lorvetro_isdefault", true));
-            defaultLine = CreateRecord("lorvetro_smsline", ("lorvetro_number", "30001234"), ("lorvetro_setting", defaultSetting));
-            policySetting = CreateSetting(("lorvetro_removeprefix", "tel:"), ("lorvetro_removesuffix", "x"), ("lorvetro_addcountrycode", true), ("lorvetro_countrycode", "98"));
-            userLine = CreateRecord("lorvetro_smsline", ("lorvetro_number", "50005555"), ("lorvetro_setting", policySetting));
-            user = CreateRecord("systemuser", ("fullname", "Ali Rezaei"), ("lorvetro_outgoingsmsline", userLine));
-            contact = CreateRecord("contact", ("firstname", "Sara"), ("mobilephone", "tel:0912-345-6789 x"));
-        }
-
-        public void Dispose()
-        {
-            server.Dispose();
-        }
-
-        private EntityReference CreateSetting(params (string Name, object Value)[] attributes)
-        {
-            var setting = CreateRecord("lorvetro_smsyssetting", attributes.Concat(new (string, object)[] { ("lorvetro_smsysaddress", server.BaseAddress + "SmsCommandService.svc"), ("lorvetro_maxmessagelength", 70) }).ToArray());
-            server.Credits[setting.Id.ToString()] = 5;
-            return setting;
-        }
-
-        protected EntityReference CreateSms(EntityReference from, EntityReference to, params (string Name, object Value)[] attributes)
-        {
-            return CreateRecord("lorvetro_sms", attributes.Concat(new (string, object)[] { ("from", PartyList(from)), ("to", PartyList(to)) }).ToArray());
-        }
-
-        protected Entity Saved(EntityReference record)
-        {
-            return organization.Retrieve(record.LogicalName, record.Id, new ColumnSet(true));
-        }
-
         [Fact]
         public void SmsGetsTheSendersLineAndTheRecipientsNumberAfterThePolicy()
         {

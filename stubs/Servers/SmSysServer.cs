@@ -21,6 +21,9 @@ namespace CrmStandIn
         /// <summary>The Sms data contracts the server took.</summary>
         public List<XElement> Sms { get; } = new List<XElement>();
 
+        /// <summary>The BulkSms data contracts the server took.</summary>
+        public List<XElement> BulkSms { get; } = new List<XElement>();
+
         /// <summary>Reads a member of a data contract that the server was sent.</summary>
         public static string Member(XElement contract, params string[] path)
         {
@@ -41,6 +44,11 @@ namespace CrmStandIn
             {
                 case "SendSms":
                     return Answer(operation, SendSms(argument.Elements().First(e => e.Name.LocalName == "Sms")));
+                case "SendBulkSms":
+                    return Answer(operation, SendBulkSms(argument.Elements().First(e => e.Name.LocalName == "BulkSms")));
+                case "GetCredit":
+                    Credits.TryGetValue(Member(argument, "SettingId") ?? string.Empty, out var credit);
+                    return Answer(operation, new XElement(Response + "Credit", credit));
                 default:
                     return Answer(operation);
             }
@@ -57,6 +65,17 @@ namespace CrmStandIn
             Credits[settingId] = credit - 1;
             Sms.Add(sms);
             return new[] { new XElement(Response + "Message", "SMS " + Member(sms, "Id") + " queued for " + Member(sms, "RecipientNumber")), new XElement(Response + "Result", "Successful") };
+        }
+
+        private XElement[] SendBulkSms(XElement bulkSms)
+        {
+            var sources = bulkSms.Elements().FirstOrDefault(e => e.Name.LocalName == "RecipientSourceList")?.Elements().Count() ?? 0;
+            if (sources == 0)
+            {
+                return new[] { new XElement(Response + "IsSuccessfull", false), new XElement(Response + "Message", "Bulk SMS " + Member(bulkSms, "Id") + " has no recipient source") };
+            }
+            BulkSms.Add(bulkSms);
+            return new[] { new XElement(Response + "IsSuccessfull", true), new XElement(Response + "Message", "Bulk SMS " + Member(bulkSms, "Id") + " queued for " + sources + " recipient sources") };
         }
 
         /// <summary>The SOAP answer of an operation: its Result element holding the data contract's members, in their order.</summary>
