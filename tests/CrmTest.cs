@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CrmStandIn;
 using Microsoft.Xrm.Sdk;
+using Microsoft.Xrm.Sdk.Query;
 
 namespace Tests
 {
@@ -20,6 +21,11 @@ namespace Tests
             return new EntityReference(logicalName, organization.Create(entity));
         }
 
+        protected Entity Saved(EntityReference record)
+        {
+            return organization.Retrieve(record.LogicalName, record.Id, new ColumnSet(true));
+        }
+
         protected static EntityCollection PartyList(params EntityReference[] parties)
         {
             return new EntityCollection(parties.Select(p => new Entity("activityparty") { ["partyid"] = p }).ToList());
@@ -29,6 +35,5 @@ namespace Tests
         {
             return inputs.ToDictionary(i => i.Name, i => i.Value);
         }
-
     }
 }

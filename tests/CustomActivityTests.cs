@@ -8,11 +8,6 @@ namespace Tests
 {
     public class CustomActivityTests : CrmTest
     {
-        private Entity Saved(EntityReference reference)
-        {
-            return organization.Retrieve(reference.LogicalName, reference.Id, new ColumnSet(true));
-        }
-
         [Fact]
         public void ConvertRecordToPartyListFillsThePartyList()
         {

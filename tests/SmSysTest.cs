@@ -47,9 +47,5 @@ namespace Tests
             return CreateRecord("lorvetro_sms", attributes.Concat(new (string, object)[] { ("from", PartyList(from)), ("to", PartyList(to)) }).ToArray());
         }
 
-        protected Entity Saved(EntityReference record)
-        {
-            return organization.Retrieve(record.LogicalName, record.Id, new ColumnSet(true));
-        }
     }
 }

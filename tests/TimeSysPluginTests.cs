@@ -81,11 +81,6 @@ namespace Tests
             Change(schedule, Status(status), ("lorvetro_isuser", false));
         }
 
-        private Entity Saved(EntityReference schedule)
-        {
-            return organization.Retrieve(schedule.LogicalName, schedule.Id, new ColumnSet(true));
-        }
-
         private static OptionSetValue Option(Enum value)
         {
             return new OptionSetValue(Convert.ToInt32(value));

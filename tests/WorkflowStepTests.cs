@@ -24,7 +24,7 @@ namespace Tests
                 ("ContactFieldNameArgument", "lorvetro_contactid"), ("AccountFieldNameArgument", "lorvetro_accountid"),
                 ("UserFieldNameArgument", "lorvetro_userid"), ("LeadFieldNameArgument", "lorvetro_leadid")));
 
-            var saved = organization.Retrieve("phonecall", call.Id, new Microsoft.Xrm.Sdk.Query.ColumnSet(true));
+            var saved = Saved(call);
             Assert.Equal(contact.Id, saved.GetAttributeValue<EntityReference>("lorvetro_contactid").Id);
             Assert.False(saved.Contains("lorvetro_accountid"));
         }

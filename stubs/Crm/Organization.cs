@@ -196,15 +196,15 @@ namespace CrmStandIn
                     foreach (var order in expression.Orders)
                     {
                         found = order.OrderType == OrderType.Ascending
-                            ? found.OrderBy(e => Normalize(e.Contains(order.AttributeName) ? e[order.AttributeName] : null))
-                            : found.OrderByDescending(e => Normalize(e.Contains(order.AttributeName) ? e[order.AttributeName] : null));
+                            ? found.OrderBy(e => Normalize(e.GetAttributeValue<object>(order.AttributeName)))
+                            : found.OrderByDescending(e => Normalize(e.GetAttributeValue<object>(order.AttributeName)));
                     }
                     columns = expression.ColumnSet;
                     top = expression.TopCount;
                     break;
                 case QueryByAttribute byAttribute:
                     entityName = byAttribute.EntityName;
-                    found = Table(entityName).Values.Where(e => byAttribute.Attributes.Select((a, i) => AreEqual(e.Contains(a) ? e[a] : null, byAttribute.Values[i])).All(m => m));
+                    found = Table(entityName).Values.Where(e => byAttribute.Attributes.Select((a, i) => AreEqual(e.GetAttributeValue<object>(a), byAttribute.Values[i])).All(m => m));
                     columns = byAttribute.ColumnSet;
                     top = byAttribute.TopCount;
                     break;
@@ -301,7 +301,7 @@ namespace CrmStandIn
 
         private bool Matches(Entity entity, ConditionExpression condition)
         {
-            var value = entity.Contains(condition.AttributeName) ? entity[condition.AttributeName] : null;
+            var value = entity.GetAttributeValue<object>(condition.AttributeName);
             switch (condition.Operator)
             {
                 case ConditionOperator.Equal:

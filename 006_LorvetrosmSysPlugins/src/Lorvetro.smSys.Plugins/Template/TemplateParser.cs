@@ -29,7 +29,7 @@ namespace Lorvetro.smSys.Plugins.Template
 
         private static string GetText(Entity record, string attributeName)
         {
-            var value = record.Contains(attributeName) ? record[attributeName] : null;
+            var value = record.GetAttributeValue<object>(attributeName);
             switch (value)
             {
                 case null:

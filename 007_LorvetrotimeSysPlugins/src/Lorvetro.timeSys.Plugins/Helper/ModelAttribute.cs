@@ -56,7 +56,7 @@ namespace Lorvetro.timeSys.Plugins.Helper
 
         private object Raw(Entity entity)
         {
-            return entity != null && entity.Contains(AttributeName) ? entity[AttributeName] : null;
+            return entity == null ? null : entity.GetAttributeValue<object>(AttributeName);
         }
 
         public static implicit operator ModelAttribute<T>(T value)
