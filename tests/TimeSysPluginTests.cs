@@ -145,6 +145,32 @@ namespace Tests
             Assert.Equal("0 0 1 * * ?", Saved(draft).GetAttributeValue<string>("lorvetro_croneexpression"));
         }
 
+        public static TheoryData<JobScheduleStatusReason, (string, object)[], string, ErrorMessageCode> ClearedFields => new TheoryData<JobScheduleStatusReason, (string, object)[], string, ErrorMessageCode>
+        {
+            { JobScheduleStatusReason.Draft, new (string, object)[] { ("lorvetro_type", Option(JobScheduleType.Recurrence)),
+                ("lorvetro_recurrencetype", Option(JobScheduleRecurrenceType.CronExpression)), ("lorvetro_croneexpression", "0 0 1 * * ?") },
+                "lorvetro_croneexpression", ErrorMessageCode.JobScheduleFillCronExpression },
+            { JobScheduleStatusReason.Draft, new (string, object)[] { ("lorvetro_sourcetype", Option(JobScheduleSourceType.Rollup)),
+                ("lorvetro_rollupquery", new EntityReference("goalrollupquery", Guid.NewGuid())) }, "lorvetro_rollupquery", ErrorMessageCode.JobScheduleFillRollup },
+            { JobScheduleStatusReason.Pause, new (string, object)[] { ("lorvetro_type", Option(JobScheduleType.Recurrence)),
+                ("lorvetro_recurrencetype", Option(JobScheduleRecurrenceType.Simple)), ("lorvetro_interval", 5), ("lorvetro_intervalunit", Option(JobScheduleIntervalUnit.Minute)) },
+                "lorvetro_interval", ErrorMessageCode.JobScheduleFillInterval },
+        };
+
+        [Theory]
+        [MemberData(nameof(ClearedFields))]
+        public void AFieldClearedByAnUpdateIsReadAsCleared(JobScheduleStatusReason from, (string, object)[] fields, string cleared, ErrorMessageCode code)
+        {
+            var schedule = CreateSchedule(JobScheduleStatusReason.Active, fields);
+            Report(schedule, from);
+            server.Received.Clear();
+
+            var error = Assert.Throws<InvalidPluginExecutionException>(() => Change(schedule, (cleared, null)));
+            Assert.Contains(MessageHelper.GetErrorMessage(code), error.Message);
+            Assert.Empty(server.Received);
+            Assert.NotNull(Saved(schedule)[cleared]);
+        }
+
         [Theory]
         [InlineData(JobScheduleStatusReason.Active, JobScheduleStatusReason.Running, ErrorMessageCode.JobScheduleChangeActiveToRunning)]
         [InlineData(JobScheduleStatusReason.FailedToSend, JobScheduleStatusReason.Pause, ErrorMessageCode.JobScheduleChangeFailedToSendToOther)]
@@ -214,6 +240,36 @@ namespace Tests
 
             Assert.Equal(new[] { "Create", "Pause", "Resume" }, server.Received.Select(r => r.Action));
             Assert.Equal("Scheduled", server.States[schedule.Id]);
+        }
+
+        [Fact]
+        public void EditedPausedScheduleStaysPausedAndIsResumed()
+        {
+            var schedule = CreateSchedule(JobScheduleStatusReason.Active);
+            Report(schedule, JobScheduleStatusReason.Running);
+            Change(schedule, Status(JobScheduleStatusReason.Pause));
+            Change(schedule, ("lorvetro_jobid", "J2"));
+            Change(schedule, Status(JobScheduleStatusReason.Running));
+
+            Assert.Equal(new[] { "Create", "Pause", "Update", "Resume" }, server.Received.Select(r => r.Action));
+            Assert.Equal("Scheduled", server.States[schedule.Id]);
+            Assert.Equal((int)JobScheduleStatusReason.Running, Saved(schedule).GetAttributeValue<OptionSetValue>("statuscode").Value);
+        }
+
+        [Fact]
+        public void ScheduleTheSchedulerNeverReceivedIsCanceled()
+        {
+            var setting = organization.RetrieveMultiple(new QueryExpression("lorvetro_timesyssetting")).Entities.Single();
+            server.Dispose();
+            var schedule = CreateSchedule(JobScheduleStatusReason.Active);
+            using var scheduler = new TimeSysServer();
+            organization.Update(new Entity(setting.LogicalName, setting.Id) { ["lorvetro_webserviceurl"] = scheduler.BaseAddress });
+
+            Change(schedule, Status(JobScheduleStatusReason.Canceled));
+
+            Assert.Equal("Cancel", scheduler.Received.Single().Action);
+            Assert.Equal("Canceled", scheduler.States[schedule.Id]);
+            Assert.Equal((int)JobScheduleStatusReason.Canceled, Saved(schedule).GetAttributeValue<OptionSetValue>("statuscode").Value);
         }
 
         [Fact]

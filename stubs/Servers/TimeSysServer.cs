@@ -23,15 +23,16 @@ namespace CrmStandIn
             var id = schedule.GetProperty("Id").GetGuid();
             Received.Add((action, schedule));
             States.TryGetValue(id, out var state);
-            if (action != "Create" && state == null)
+            if (action != "Create" && action != "Cancel" && state == null)
             {
                 return (404, "text/plain", "Schedule " + id + " is not held by the scheduler");
             }
             switch (action)
             {
                 case "Create":
-                case "Update":
                     States[id] = "Scheduled";
+                    return (200, "text/plain", "OK");
+                case "Update":
                     return (200, "text/plain", "OK");
                 case "Pause":
                     States[id] = "Paused";

@@ -35,12 +35,12 @@ namespace Lorvetro.timeSys.Plugins.Helper
         /// <summary>The attribute has no value in the Target nor in the pre-image.</summary>
         public bool IsNull
         {
-            get { return Entity == null ? value == null : Raw(Entity) == null && Raw(Entity.PreImage) == null; }
+            get { return Entity == null ? value == null : Raw(HasValue ? Entity : Entity.PreImage) == null; }
         }
 
         public T Value
         {
-            get { return Entity == null ? value : Convert(Raw(Entity) ?? Raw(Entity.PreImage)); }
+            get { return Entity == null ? value : Convert(Raw(HasValue ? Entity : Entity.PreImage)); }
         }
 
         /// <summary>The value before this request.</summary>
