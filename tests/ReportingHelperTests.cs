@@ -45,6 +45,8 @@ namespace Tests
             Assert.Equal("یک هزار و دویست و پنجاه", PersianTools.GetNumberInWord(1250));
             Assert.Equal("سه میلیون و هفده", NumberToWords.ToString("3000017"));
             Assert.Equal("دوازده ممیز بیست و پنج صدم", NumberToWords.ToString(12.25));
+            Assert.Equal("دوازده ممیز سه دهم", PersianTools.GetNumberInWord(12.3));
+            Assert.Equal("یک هزار و دویست و سی و چهار ممیز پنجاه و شش صدم", NumberToWords.ToString(1234.56));
             Assert.Equal("یکصد و پنج و پنج دهم ریالOnly", NumberToWords.ChangeCurrencyToWords("105.5"));
         }
 

@@ -67,6 +67,7 @@ namespace Tests
         [Theory]
         [InlineData("10103089634", true)]
         [InlineData("10103089635", false)]
+        [InlineData("14001234660", true)]
         [InlineData("1010308963", false)]
         [InlineData("1010308963a", false)]
         public void IsValidCompanyNationalIdChecksTheId(string id, bool valid)

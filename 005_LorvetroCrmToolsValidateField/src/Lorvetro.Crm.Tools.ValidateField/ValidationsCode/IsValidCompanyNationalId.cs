@@ -51,7 +51,7 @@ namespace Lorvetro.Crm.Tools.ValidateField
                 }
                 int Remainder = Sum % 11;
 
-                return Remainder == Last;
+                return Remainder % 10 == Last;
             }
             catch (Exception)
             {

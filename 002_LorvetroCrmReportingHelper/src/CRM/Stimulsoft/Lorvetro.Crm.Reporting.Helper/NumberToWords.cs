@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Lorvetro.Crm.Reporting.Helper
 {
@@ -18,7 +19,7 @@ namespace Lorvetro.Crm.Reporting.Helper
         {
             double wholeDigit = numb % 1; // numbers after decimal point
             double floatDigit = numb - wholeDigit; // numbers before decimal point
-            string strWdigit = wholeDigit.ToString();
+            string strWdigit = wholeDigit == 0 ? "0" : (decimal.Parse(numb.ToString("R", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture) % 1).ToString(CultureInfo.InvariantCulture);
             string strTotal = floatDigit.ToString("0") + "." + (strWdigit.Length > 1 ? strWdigit.Substring(2) : strWdigit);
             return changeToWords(strTotal, false);
         }
