@@ -32,7 +32,7 @@ namespace Lorvetro.timeSys.Plugins.Helper
             get { return Entity != null && Entity.Contains(AttributeName); }
         }
 
-        /// <summary>The attribute has no value in the Target nor in the pre-image.</summary>
+        /// <summary>The attribute has no value: in the Target where it holds it, else in the pre-image.</summary>
         public bool IsNull
         {
             get { return Entity == null ? value == null : Raw(HasValue ? Entity : Entity.PreImage) == null; }
