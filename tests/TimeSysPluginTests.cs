@@ -132,7 +132,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ScheduleFieldsChangeOnlyInDraftOrPauseWithoutAStatusChange()
+        public void ScheduleFieldsChangeOnlyInDraftOrPause()
         {
             var draft = CreateSchedule(JobScheduleStatusReason.Draft);
             Change(draft, ("lorvetro_croneexpression", "0 0 1 * * ?"));
@@ -140,9 +140,10 @@ namespace Tests
 
             var error = Assert.Throws<InvalidPluginExecutionException>(() => Change(active, ("lorvetro_croneexpression", "0 0 2 * * ?")));
             Assert.Equal(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleEditableState), error.Message);
-            error = Assert.Throws<InvalidPluginExecutionException>(() => Change(draft, ("lorvetro_croneexpression", "0 0 3 * * ?"), Status(JobScheduleStatusReason.Active)));
+            error = Assert.Throws<InvalidPluginExecutionException>(() => Change(active, ("lorvetro_croneexpression", "0 0 2 * * ?"), Status(JobScheduleStatusReason.Pause)));
             Assert.Equal(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleEditableState), error.Message);
-            Assert.Equal("0 0 1 * * ?", Saved(draft).GetAttributeValue<string>("lorvetro_croneexpression"));
+            Change(draft, ("lorvetro_croneexpression", "0 0 3 * * ?"), Status(JobScheduleStatusReason.Active));
+            Assert.Equal("0 0 3 * * ?", Saved(draft).GetAttributeValue<string>("lorvetro_croneexpression"));
         }
 
         public static TheoryData<JobScheduleStatusReason, (string, object)[], string, ErrorMessageCode> ClearedFields => new TheoryData<JobScheduleStatusReason, (string, object)[], string, ErrorMessageCode>
@@ -192,8 +193,11 @@ namespace Tests
         public void SingleEntityScheduleGetsItsEntityFromTheDynamicUrl()
         {
             var schedule = Saved(CreateSchedule(JobScheduleStatusReason.Draft));
+            var appLink = Saved(CreateSchedule(JobScheduleStatusReason.Draft,
+                ("lorvetro_entitydynamicurl", $"https://crm/main.aspx?appid={Guid.NewGuid()}&etc=1&id={account.Id}&pagetype=entityrecord")));
 
             Assert.Equal(account.Id.ToString(), schedule.GetAttributeValue<string>("lorvetro_entityid"));
+            Assert.Equal(account.Id.ToString(), appLink.GetAttributeValue<string>("lorvetro_entityid"));
             Assert.Equal("account", schedule.GetAttributeValue<string>("lorvetro_entitylogicalname"));
             Assert.Empty(server.Received);
         }

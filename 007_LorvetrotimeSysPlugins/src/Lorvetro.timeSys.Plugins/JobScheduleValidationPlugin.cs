@@ -52,7 +52,7 @@ namespace Lorvetro.timeSys.Plugins
 
         private void CheckUpdateOnlyInDraftOrPauseReason(JobScheduleEntity jobSchedule)
         {
-            if (jobSchedule.StatusReason.HasValue || (!jobSchedule.StatusReason.HasValue && jobSchedule.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Pause && jobSchedule.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft))
+            if (jobSchedule.StatusReason.PreImage != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Pause && jobSchedule.StatusReason.PreImage != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft)
             {
                 if (jobSchedule.Action.HasValue || jobSchedule.CroneExpression.HasValue || jobSchedule.EndDate.HasValue || jobSchedule.OffSet.HasValue ||
                     jobSchedule.Priority.HasValue || jobSchedule.OffsetUnit.HasValue || jobSchedule.Query.HasValue || jobSchedule.RetryCount.HasValue ||

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Lorvetro.timeSys.Plugins.Error;
 using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Client;
@@ -12,9 +13,10 @@ namespace Lorvetro.timeSys.Plugins.Helper
     {
         public static Guid GetGuidByDynamicUrl(string entityRecordUrl)
         {
-            if (entityRecordUrl.Contains("id="))
+            var idParameter = Regex.Match(entityRecordUrl, "(?<=^|[?&])id=");
+            if (idParameter.Success)
             {
-                int startIndex = entityRecordUrl.IndexOf("id=", StringComparison.Ordinal);
+                int startIndex = idParameter.Index;
                 string guid = entityRecordUrl.Substring(startIndex);
                 int endIndex = guid.IndexOf("&", StringComparison.Ordinal);
                 if (endIndex < 0)
