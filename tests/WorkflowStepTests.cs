@@ -86,6 +86,9 @@ namespace Tests
             var outputs = organization.RunActivity(new GetEntityIdFromDynamicUrl(), account,
                 Inputs(("DynamicUrl", $"https://crm/main.aspx?etc=1&id={id}&pagetype=entityrecord")));
             Assert.Equal(id.ToString(), outputs["Guid"]);
+            outputs = organization.RunActivity(new GetEntityIdFromDynamicUrl(), account,
+                Inputs(("DynamicUrl", $"https://crm/main.aspx?appid={Guid.NewGuid()}&etc=1&id={id}&pagetype=entityrecord")));
+            Assert.Equal(id.ToString(), outputs["Guid"]);
 
             var error = Assert.Throws<InvalidPluginExecutionException>(() => organization.RunActivity(new GetEntityIdFromDynamicUrl(), account,
                 Inputs(("DynamicUrl", "https://crm/main.aspx?etc=1&pagetype=entityrecord"))));

@@ -1,6 +1,7 @@
 using System;
 using System.Activities;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Messages;
 using Microsoft.Xrm.Sdk.Metadata.Query;
@@ -34,9 +35,10 @@ namespace Lorvetro.timeSys.Workflow.GetParameterFromDynamicUrl
         }
         public string GetGuidByDynamicUrl(string entityRecordUrl)
         {
-            if (entityRecordUrl.Contains("id="))
+            var tmpIdParameter = Regex.Match(entityRecordUrl, "(?<=^|[?&])id=");
+            if (tmpIdParameter.Success)
             {
-                int tmpStartIndex = entityRecordUrl.IndexOf("id=", StringComparison.Ordinal);
+                int tmpStartIndex = tmpIdParameter.Index;
 
                 string tmpEntityRecordIdParameter = entityRecordUrl.Substring(tmpStartIndex);
                 int tmpEndIndex = tmpEntityRecordIdParameter.IndexOf("&", StringComparison.Ordinal);
