@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Lorvetro.Crm.Reporting.Helper;
 using Xunit;
 
@@ -15,7 +16,7 @@ namespace Tests
         {
             Assert.Equal("فروردین / 1403", PersianTools.GetPersianDate(Nowruz1403, PersianDateMode.Month));
             Assert.Equal(LRO + "1403/1/1" + PDF, PersianTools.GetPersianDate(Nowruz1403, PersianDateMode.Day));
-            Assert.Equal(LRO + "1403/1/1 - 9:5" + PDF, PersianTools.GetPersianDate(Nowruz1403, PersianDateMode.Full));
+            Assert.Equal(LRO + "1403/1/1 - 9:05" + PDF, PersianTools.GetPersianDate(Nowruz1403, PersianDateMode.Full));
             Assert.Equal(LRO + "030101" + PDF, PersianTools.GetPersianDate(Nowruz1403, PersianDateMode.ConcatYearMonthDay));
             Assert.Equal("اسفند - 1402", PersianTools.GetPersianDate(new DateTime(2024, 3, 19), PersianDateMode.Month, "-"));
         }
@@ -47,7 +48,23 @@ namespace Tests
             Assert.Equal("دوازده ممیز بیست و پنج صدم", NumberToWords.ToString(12.25));
             Assert.Equal("دوازده ممیز سه دهم", PersianTools.GetNumberInWord(12.3));
             Assert.Equal("یک هزار و دویست و سی و چهار ممیز پنجاه و شش صدم", NumberToWords.ToString(1234.56));
-            Assert.Equal("یکصد و پنج و پنج دهم ریالOnly", NumberToWords.ChangeCurrencyToWords("105.5"));
+            Assert.Equal("یکصد و پنج و پنج دهم ریال Only", NumberToWords.ChangeCurrencyToWords("105.5"));
+            Assert.Equal("یکصد و پنج ریال Only", NumberToWords.ChangeCurrencyToWords("105"));
+        }
+
+        [Fact]
+        public void CurrencyInWordsReadsTheAmountWhateverTheCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("یکصد و پنج و پنج دهم ریال Only", NumberToWords.ChangeCurrencyToWords(105.5));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -33,7 +33,7 @@ namespace Lorvetro.Crm.Reporting.Helper
         }
         public static string ChangeCurrencyToWords(double numb)
         {
-            return changeToWords(numb.ToString(), true);
+            return changeToWords(numb.ToString(CultureInfo.InvariantCulture), true);
         }
 
         // Main method to translate the digit to words
@@ -53,7 +53,7 @@ namespace Lorvetro.Crm.Reporting.Helper
             string wholeNo = numb;
             string andStr = "";
             string pointStr = "";
-            string endStr = isCurrency ? "Only" : "";
+            string endStr = isCurrency ? Resource.Currency + "Only" : "";
 
             try
             {
@@ -71,7 +71,6 @@ namespace Lorvetro.Crm.Reporting.Helper
                     if (Convert.ToDouble(points) > 0)
                     {
                         andStr = isCurrency ? Resource.And : Resource.Point;
-                        endStr = isCurrency ? Resource.Currency + endStr : string.Empty;
                         pointStr = translateCents(points).Trim();
                     }
                 }
@@ -158,11 +157,11 @@ namespace Lorvetro.Crm.Reporting.Helper
                             pos = (numDigits % 13) + 1;
                             place = Resource.Trillion;
                             break;
-                        case 16:                                         //Quintillion's range
+                        case 16:                                         //Quadrillion's range
                         case 17:
                         case 18:
                             pos = (numDigits % 16) + 1;
-                            place = Resource.Quintillion;
+                            place = Resource.Quadrillion;
                             break;
                         default:
                             isDone = true;

@@ -47,7 +47,7 @@ namespace Lorvetro.Crm.Reporting.Helper
                         return string.Format(LRO + "{0}" + separator + "{1}" + separator + "{2}" + PDF,
                             PersianCal.GetYear(dt), PersianCal.GetMonth(dt), PersianCal.GetDayOfMonth(dt));
                     case PersianDateMode.Full:
-                        return string.Format(LRO + "{0}" + separator + "{1}" + separator + "{2}" + " - {3}:{4}" + PDF,
+                        return string.Format(LRO + "{0}" + separator + "{1}" + separator + "{2}" + " - {3}:{4:00}" + PDF,
                             PersianCal.GetYear(dt), PersianCal.GetMonth(dt), PersianCal.GetDayOfMonth(dt), PersianCal.GetHour(dt), PersianCal.GetMinute(dt));
                     case PersianDateMode.ConcatYearMonthDay:
                         string year, month, day;

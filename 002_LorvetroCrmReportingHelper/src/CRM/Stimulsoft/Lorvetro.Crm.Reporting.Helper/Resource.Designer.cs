@@ -245,6 +245,12 @@ namespace Lorvetro.Crm.Reporting.Helper {
             }
         }
         
+        internal static string Quadrillion {
+            get {
+                return ResourceManager.GetString("Quadrillion", resourceCulture);
+            }
+        }
+        
         internal static string Quintillion {
             get {
                 return ResourceManager.GetString("Quintillion", resourceCulture);
