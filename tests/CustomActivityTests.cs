@@ -47,6 +47,9 @@ namespace Tests
             Assert.Null(outputs["AccountOutArgument"]);
             Assert.Null(outputs["ContactOutArgument"]);
             Assert.Null(outputs["UserOutArgument"]);
+
+            outputs = organization.RunActivity(new ConvertPartyListToEntityActivity(), CreateRecord("phonecall"), Inputs(("PartiListAttributeNameArgument", "to")));
+            Assert.Null(outputs["LeadOutArgument"]);
         }
 
         private int PriceListItems(EntityReference priceList)
@@ -98,6 +101,21 @@ namespace Tests
 
             Assert.Equal("Pars", Saved(matching).GetAttributeValue<string>("lorvetro_accountname"));
             Assert.False(Saved(other).Contains("lorvetro_accountname"));
+        }
+
+        [Fact]
+        public void EntityConnectorOnAnUpdateReadsTheUnchangedFieldsFromTheRecord()
+        {
+            var account = CreateRecord("account", ("accountnumber", "A-1"), ("name", "Pars"));
+            var matching = CreateRecord("contact", ("lorvetro_accountnumber", "A-1"));
+            var inputs = Inputs(("TargetEntityName", "contact"), ("SearchForTargetBy", "lorvetro_accountnumber"),
+                ("SearchConditionValue", "accountnumber"), ("SourceAttribute", "name"), ("TargetAttribute", "lorvetro_accountname"));
+
+            organization.RunActivity(new EntityConnectorActivity(), account, inputs, new Entity("account", account.Id) { ["accountnumber"] = "A-1" });
+            Assert.Equal("Pars", Saved(matching).GetAttributeValue<string>("lorvetro_accountname"));
+
+            organization.RunActivity(new EntityConnectorActivity(), account, inputs, new Entity("account", account.Id) { ["name"] = "Pars Co" });
+            Assert.Equal("Pars Co", Saved(matching).GetAttributeValue<string>("lorvetro_accountname"));
         }
 
         [Fact]

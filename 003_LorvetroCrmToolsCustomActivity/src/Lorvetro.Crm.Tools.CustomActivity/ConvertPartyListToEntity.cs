@@ -99,7 +99,7 @@ namespace Lorvetro.Crm.Tools.CustomActivity
 
                     Entity entityRecord = convertPartyListToEntityAdaptor.RetrieveActivityByNameAndId(Context, entityName, entityId);
                     EntityCollection partyListAttribute = entityRecord.GetAttributeValue<EntityCollection>(partyListAttributeName);
-                    if (partyListAttribute.Entities.Count > 0)
+                    if (partyListAttribute != null && partyListAttribute.Entities.Count > 0)
                     {
                         Entity selectedPartyEntity = partyListAttribute.Entities[0];
 

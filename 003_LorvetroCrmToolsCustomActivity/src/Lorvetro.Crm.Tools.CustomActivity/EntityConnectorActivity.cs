@@ -87,6 +87,13 @@ namespace Lorvetro.Crm.Tools.CustomActivity
                 string targetEntityName = TargetEntityName.Get(executionContext);
                 string searchForTargetBy = SearchForTargetBy.Get(executionContext);
                 var workFlowEntity = workflowContext.InputParameters[Resources.Resource.Target] as Entity;
+                //the target of an update holds only the changed attributes: read the others from the record
+                var recordEntity = service.Retrieve(workFlowEntity.LogicalName, workFlowEntity.Id, new ColumnSet(true));
+                foreach (var attribute in workFlowEntity.Attributes)
+                {
+                    recordEntity[attribute.Key] = attribute.Value;
+                }
+                workFlowEntity = recordEntity;
                 object value = GetConditionValue(workFlowEntity, executionContext);
 
                 //create filter to retrive the target entity
@@ -105,7 +112,7 @@ namespace Lorvetro.Crm.Tools.CustomActivity
                     }
                     else
                     {
-                        record[targetAttribure] = workFlowEntity[sourceAttribure];
+                        record[targetAttribure] = workFlowEntity.GetAttributeValue<object>(sourceAttribure);
                     }
                     record.EntityState = null;
                     service.Update(record);
