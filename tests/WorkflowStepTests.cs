@@ -20,13 +20,21 @@ namespace Tests
             var contact = CreateRecord("contact");
             var call = CreateRecord("phonecall", ("to", PartyList(contact, CreateRecord("account"))));
 
-            organization.RunActivity(new PartyListMapper(), call, Inputs(("SourceAttributeFieldNameArgument", "to"),
+            var inputs = Inputs(("SourceAttributeFieldNameArgument", "to"),
                 ("ContactFieldNameArgument", "lorvetro_contactid"), ("AccountFieldNameArgument", "lorvetro_accountid"),
-                ("UserFieldNameArgument", "lorvetro_userid"), ("LeadFieldNameArgument", "lorvetro_leadid")));
+                ("UserFieldNameArgument", "lorvetro_userid"), ("LeadFieldNameArgument", "lorvetro_leadid"));
+            organization.RunActivity(new PartyListMapper(), call, inputs);
 
             var saved = Saved(call);
             Assert.Equal(contact.Id, saved.GetAttributeValue<EntityReference>("lorvetro_contactid").Id);
             Assert.False(saved.Contains("lorvetro_accountid"));
+
+            foreach (var parties in new[] { new EntityCollection(), new EntityCollection { Entities = { new Entity("activityparty") { ["addressused"] = "a@b.ir" } } } })
+            {
+                var email = CreateRecord("email", ("to", parties));
+                organization.RunActivity(new PartyListMapper(), email, inputs);
+                Assert.False(Saved(email).Contains("lorvetro_contactid"));
+            }
         }
 
         [Fact]

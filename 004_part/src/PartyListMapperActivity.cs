@@ -65,14 +65,14 @@ namespace Lorvetro.Crm.Tools.PartyListMapperActivity
                 var contactAttributeName = ContactFieldNameArgument.Get<string>(executionContext);
                 var leadAttributeName = LeadFieldNameArgument.Get<string>(executionContext);
 
-                if (entity.Contains(sourceAttributeName))
+                if (entity.GetAttributeValue<EntityCollection>(sourceAttributeName)?.Entities.Count > 0)
                 {
                     var updatedEntity = new Entity(workflowContext.PrimaryEntityName) {Id = workflowContext.PrimaryEntityId};
 
                     var collection = entity.Attributes[sourceAttributeName] as EntityCollection;
                     var partyReference = collection.Entities[0].GetAttributeValue<EntityReference>("partyid");
 
-                    switch (partyReference.LogicalName)
+                    switch (partyReference?.LogicalName)
                     {
                         case "systemuser":
                             updatedEntity.Attributes[userAttributeName] = new EntityReference
