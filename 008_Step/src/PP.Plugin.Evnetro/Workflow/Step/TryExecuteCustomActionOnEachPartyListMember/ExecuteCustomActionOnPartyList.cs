@@ -147,6 +147,8 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                 bool inputEntityTypeFlag = false;
                 foreach (System.Xml.XmlNode xn in xnList)
                 {
+                    if (xn.Attributes != null && xn.Attributes["Name"].Value != inputName)
+                        continue;
                     if (xn.Attributes != null)
                     {
                         if (xn.Attributes["Name"].Value == inputName)
