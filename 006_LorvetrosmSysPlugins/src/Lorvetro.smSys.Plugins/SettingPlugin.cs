@@ -36,7 +36,16 @@ namespace Lorvetro.smSys.Plugins
             {
                 var address = new SettingEntity { SmSysAddress = (string)setting.GetAttributeLastValue(PluginResource.Setting_SmSysAddress) };
                 var client = new ServiceFactory().CreateInstance(address);
-                setting.Credit = client.GetCredit(new GetCreditRequest { SettingId = setting.Id.ToString() }).Credit;
+                try
+                {
+                    setting.Credit = client.GetCredit(new GetCreditRequest { SettingId = setting.Id.ToString() }).Credit;
+                    client.Close();
+                }
+                catch
+                {
+                    client.Abort();
+                    throw;
+                }
                 setting.TriggerGetCredit = false;
             }
         }

@@ -41,7 +41,7 @@ namespace Lorvetro.smSys.Plugins.Action
                 {
                     recipientActivityParty = sms.EntityPreImage.To.FirstOrDefault();
                 }
-                if (senderActivityParty != null && recipientActivityParty != null)
+                if (senderActivityParty?.PartyId != null && recipientActivityParty?.PartyId != null)
                 {
                     TemplateParser parser = new TemplateParser(service);
                     string result = parser.GenerateFromTemplate(sms, smsTemplate, senderActivityParty.PartyId.Id, recipientActivityParty.PartyId.Id);

@@ -60,7 +60,17 @@ namespace Lorvetro.smSys.Plugins.Action
                     }
                 };
 
-                SendBulkSmsResponse response = serviceClient.SendBulkSms(request);
+                SendBulkSmsResponse response;
+                try
+                {
+                    response = serviceClient.SendBulkSms(request);
+                    serviceClient.Close();
+                }
+                catch
+                {
+                    serviceClient.Abort();
+                    throw;
+                }
                 bulkSms.ResultMessage = response.Message;
 
                 BulkSmsRepository bulkSmsRepository = new BulkSmsRepository(this.service);

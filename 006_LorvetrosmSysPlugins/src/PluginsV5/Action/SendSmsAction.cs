@@ -87,16 +87,19 @@ namespace Lorvetro.smSys.Plugins.Action
                 errorMessage += "تعداد حروف در متن پیامک بیشتر از حد مجاز می باشد\r\n";
             }
 
-            var repository = new SmsRepository(service);
-
-            var newEntity = new SmsEntity()
+            if (!string.IsNullOrEmpty(errorMessage))
             {
-                Id = sms.Id,
-                SendResult = errorMessage
-            };
-            repository.UpdateEntity(newEntity);
+                var repository = new SmsRepository(service);
 
-            repository.SetState(sms.ToEntityReference(), SmsEntity.State.Open, SmsEntity.Status.Failed);
+                var newEntity = new SmsEntity()
+                {
+                    Id = sms.Id,
+                    SendResult = errorMessage
+                };
+                repository.UpdateEntity(newEntity);
+
+                repository.SetState(sms.ToEntityReference(), SmsEntity.State.Open, SmsEntity.Status.Failed);
+            }
             return messageValid && isValidState && isValidRecipient && isRecipientNumerValid && isMaxTextLengthObserved;
         }
 
@@ -117,6 +120,7 @@ namespace Lorvetro.smSys.Plugins.Action
             }
 
 
+            SmsCommandServiceClient serviceInstanse = null;
             try
             {
                 SmsLine line = new SmsLine()
@@ -126,7 +130,7 @@ namespace Lorvetro.smSys.Plugins.Action
                     SettingId = this.line.Setting.Id.ToString()
                 };
 
-                SmsCommandServiceClient serviceInstanse = factory.CreateInstance(setting);
+                serviceInstanse = factory.CreateInstance(setting);
 
                 SendSmsRequest request = new SendSmsRequest()
                 {
@@ -147,6 +151,7 @@ namespace Lorvetro.smSys.Plugins.Action
                 };
 
                 SendSmsResponse serviceResponse = serviceInstanse.SendSms(request);
+                serviceInstanse.Close();
                 if (serviceResponse.Result == SendSmsResult.Successful)
                 {
                     var entity = new SmsEntity()
@@ -174,6 +179,7 @@ namespace Lorvetro.smSys.Plugins.Action
             }
             catch (Exception exception)
             {
+                serviceInstanse?.Abort();
                 var entity = new SmsEntity()
                 {
                     Id = sms.Id,
@@ -203,7 +209,7 @@ namespace Lorvetro.smSys.Plugins.Action
             {
                 EntityRepositoryBase ropositoryBase = new EntityRepositoryBase(this.service);
                 EntityReference partyId = receiver.PartyId;
-                if (partyId.LogicalName == PluginResource.User)
+                if (partyId == null || partyId.LogicalName == PluginResource.User)
                 {
                     return (true);
                 }
