@@ -95,7 +95,7 @@ namespace Tests
             var text = UserInformationMessage.Wrap("The record could not be saved because <b class='err'> the owner is missing", 20);
 
             var lines = text.Split(Environment.NewLine).Skip(1).ToArray();
-            Assert.Equal(new[] { " The record could", "not be saved", "because <b class='err'> the owner", "is missing" }, lines);
+            Assert.Equal(new[] { " The record could", "not be saved", "because <b class='err'>", "the owner is", "missing" }, lines);
         }
 
         [Fact]

@@ -96,6 +96,7 @@ namespace SilverCRMHelper
                         }
                         else
                             row = row + " " + word;
+                        currentLength += word.Length + 1;
 
                         //Control for ends
                         if (word.IndexOf(">") > -1) curValue = false;
