@@ -34,7 +34,7 @@ namespace Lorvetro.timeSys.Plugins
                 var jobScheduleEntityRepository = new JobScheduleEntityRepository(localContext);
                 var jobScheduleEntity = jobScheduleEntityRepository.CreateInstance();
                 JobSchedulEntityHandleBehindFields(jobScheduleEntity, jobScheduleEntityRepository);
-                if (jobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Active)
+                if (jobScheduleEntity.StatusReason == JobScheduleStatusReason.Active)
                 {
                     new SendRequest(jobScheduleEntity, baseAddress, localContext).ToCreateJobScheduleAction();
                 }
@@ -60,7 +60,7 @@ namespace Lorvetro.timeSys.Plugins
                     }
                     else
                     {
-                        if (jobScheduleEntity.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft)
+                        if (jobScheduleEntity.StatusReason != JobScheduleStatusReason.Draft)
                         {
                             var timeSysSettingRepository = new timeSysSettingRepository(localContext);
                             var baseAddress = timeSysSettingRepository.GetBaseAddress();
@@ -140,7 +140,7 @@ namespace Lorvetro.timeSys.Plugins
             {
                 var jobScheduleEntityRepository = new JobScheduleEntityRepository(localContext);
                 var jobScheduleEntity = jobScheduleEntityRepository.GetDeleteEntity();
-                if (jobScheduleEntity.Status == (ModelAttribute<JobScheduleStatus>)JobScheduleStatus.Active && jobScheduleEntity.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft)
+                if (jobScheduleEntity.Status == JobScheduleStatus.Active && jobScheduleEntity.StatusReason != JobScheduleStatusReason.Draft)
                 {
                     var timeSysSettingRepository = new timeSysSettingRepository(localContext);
                     var baseAddress = timeSysSettingRepository.GetBaseAddress();
@@ -156,7 +156,7 @@ namespace Lorvetro.timeSys.Plugins
 
         private void JobSchedulEntityHandleBehindFields(JobScheduleEntity jobSchedule, JobScheduleEntityRepository repository)
         {
-            if (jobSchedule.SourceType == (ModelAttribute<JobScheduleSourceType>)JobScheduleSourceType.SingleEntity)
+            if (jobSchedule.SourceType == JobScheduleSourceType.SingleEntity)
             {
                 if (!string.IsNullOrEmpty(jobSchedule.EntityDynamicUrl))
                 {

@@ -29,7 +29,7 @@ namespace Lorvetro.timeSys.Plugins
             var jobScheduleEntity = jobScheduleEntityRepository.CreateInstance();
             var validJobSchedule = true;
             var sb = new StringBuilder();
-            if (jobScheduleEntity.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft && jobScheduleEntity.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Active)
+            if (jobScheduleEntity.StatusReason != JobScheduleStatusReason.Draft && jobScheduleEntity.StatusReason != JobScheduleStatusReason.Active)
             {
                 sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.CorrectScheduleStatusWhenCreateJobSchedule));
                 validJobSchedule = false;
@@ -52,7 +52,7 @@ namespace Lorvetro.timeSys.Plugins
 
         private void CheckUpdateOnlyInDraftOrPauseReason(JobScheduleEntity jobSchedule)
         {
-            if (jobSchedule.StatusReason.PreImage != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Pause && jobSchedule.StatusReason.PreImage != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Draft)
+            if (jobSchedule.StatusReason.PreImage != JobScheduleStatusReason.Pause && jobSchedule.StatusReason.PreImage != JobScheduleStatusReason.Draft)
             {
                 if (jobSchedule.Action.HasValue || jobSchedule.CroneExpression.HasValue || jobSchedule.EndDate.HasValue || jobSchedule.OffSet.HasValue ||
                     jobSchedule.Priority.HasValue || jobSchedule.OffsetUnit.HasValue || jobSchedule.Query.HasValue || jobSchedule.RetryCount.HasValue ||
@@ -69,35 +69,35 @@ namespace Lorvetro.timeSys.Plugins
             var validJobSchedule = true;
             if (JobScheduleEntity.IsUser == true)
             {
-                if(JobScheduleEntity.StatusReason.PreImage == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Active &&
-                    JobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Running)
+                if(JobScheduleEntity.StatusReason.PreImage == JobScheduleStatusReason.Active &&
+                    JobScheduleEntity.StatusReason == JobScheduleStatusReason.Running)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeActiveToRunning));
                     validJobSchedule = false;
                 }
-                if(JobScheduleEntity.StatusReason.PreImage == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.FailedToSend && 
-                    JobScheduleEntity.StatusReason != (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Canceled)
+                if(JobScheduleEntity.StatusReason.PreImage == JobScheduleStatusReason.FailedToSend && 
+                    JobScheduleEntity.StatusReason != JobScheduleStatusReason.Canceled)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeFailedToSendToOther));
                     validJobSchedule = false;
                 }
-                if(JobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.FailedToSend)
+                if(JobScheduleEntity.StatusReason == JobScheduleStatusReason.FailedToSend)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeOtherToFailedToSend));
                     validJobSchedule = false;
                 }
-                if(JobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Complete)
+                if(JobScheduleEntity.StatusReason == JobScheduleStatusReason.Complete)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeOtherToComplete));
                     sb.AppendLine(". -");
                     validJobSchedule = false;
                 }
-                if (JobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.PartiallyComplete)
+                if (JobScheduleEntity.StatusReason == JobScheduleStatusReason.PartiallyComplete)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeOtherToPartiallyComplete));
                     validJobSchedule = false;
                 }
-                if(JobScheduleEntity.StatusReason == (ModelAttribute<JobScheduleStatusReason>)JobScheduleStatusReason.Failed)
+                if(JobScheduleEntity.StatusReason == JobScheduleStatusReason.Failed)
                 {
                     sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleChangeOtherToFailed));
                     validJobSchedule = false;
@@ -108,7 +108,7 @@ namespace Lorvetro.timeSys.Plugins
 
         private void CheckGeneralValidation(JobScheduleEntity jobSchedule, StringBuilder sb, bool validJobSchedule, LocalPluginContext context)
         {
-            if (jobSchedule.Type == (ModelAttribute<JobScheduleType>)JobScheduleType.SingleRun)
+            if (jobSchedule.Type == JobScheduleType.SingleRun)
             {
                 if (jobSchedule.StartDate.IsNull || jobSchedule.StartDate == DateTime.MinValue)
                 {
@@ -117,13 +117,13 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.Type == (ModelAttribute<JobScheduleType>)JobScheduleType.Recurrence && jobSchedule.RecurrenceType.IsNull)
+            if (jobSchedule.Type == JobScheduleType.Recurrence && jobSchedule.RecurrenceType.IsNull)
             {
                 sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleFillRecurrenceType));
                 validJobSchedule = false;
             }
 
-            if (jobSchedule.Type == (ModelAttribute<JobScheduleType>)JobScheduleType.Recurrence && jobSchedule.RecurrenceType == (ModelAttribute<JobScheduleRecurrenceType>)JobScheduleRecurrenceType.CronExpression)
+            if (jobSchedule.Type == JobScheduleType.Recurrence && jobSchedule.RecurrenceType == JobScheduleRecurrenceType.CronExpression)
             {
                 if (jobSchedule.CroneExpression.IsNull || string.IsNullOrEmpty(jobSchedule.CroneExpression.Value.Trim()))
                 {
@@ -132,13 +132,13 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.Type == (ModelAttribute<JobScheduleType>)JobScheduleType.Recurrence && jobSchedule.RecurrenceType == (ModelAttribute<JobScheduleRecurrenceType>)JobScheduleRecurrenceType.Simple && jobSchedule.Interval.IsNull)
+            if (jobSchedule.Type == JobScheduleType.Recurrence && jobSchedule.RecurrenceType == JobScheduleRecurrenceType.Simple && jobSchedule.Interval.IsNull)
             {
                 sb.AppendLine(MessageHelper.GetErrorMessage(ErrorMessageCode.JobScheduleFillInterval));
                 validJobSchedule = false;
             }
 
-            if (jobSchedule.Type == (ModelAttribute<JobScheduleType>)JobScheduleType.Recurrence && jobSchedule.RecurrenceType == (ModelAttribute<JobScheduleRecurrenceType>)JobScheduleRecurrenceType.Simple)
+            if (jobSchedule.Type == JobScheduleType.Recurrence && jobSchedule.RecurrenceType == JobScheduleRecurrenceType.Simple)
             {
                 if (jobSchedule.IntervalUnit.IsNull)
                 {
@@ -147,7 +147,7 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.SourceType == (ModelAttribute<JobScheduleSourceType>)JobScheduleSourceType.Rollup)
+            if (jobSchedule.SourceType == JobScheduleSourceType.Rollup)
             {
                 if (jobSchedule.RollupQuery.IsNull)
                 {
@@ -156,7 +156,7 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.SourceType == (ModelAttribute<JobScheduleSourceType>)JobScheduleSourceType.SingleEntity)
+            if (jobSchedule.SourceType == JobScheduleSourceType.SingleEntity)
             {
                 if (jobSchedule.EntityDynamicUrl.IsNull || string.IsNullOrEmpty(jobSchedule.EntityDynamicUrl.Value.Trim()))
                 {
@@ -170,7 +170,7 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.SourceType == (ModelAttribute<JobScheduleSourceType>)JobScheduleSourceType.Events)
+            if (jobSchedule.SourceType == JobScheduleSourceType.Events)
             {
                 if (jobSchedule.EntityLogicalName.IsNull || string.IsNullOrEmpty(jobSchedule.EntityLogicalName.Value.Trim()))
                 {
@@ -179,7 +179,7 @@ namespace Lorvetro.timeSys.Plugins
                 }
             }
 
-            if (jobSchedule.SourceType == (ModelAttribute<JobScheduleSourceType>)JobScheduleSourceType.Events)
+            if (jobSchedule.SourceType == JobScheduleSourceType.Events)
             {
                 if (jobSchedule.Query.IsNull || string.IsNullOrEmpty(jobSchedule.Query.Value.Trim()))
                 {
