@@ -16,8 +16,8 @@ namespace Lorvetro.smSys.Plugins.Repository
 
         public EntityWrapper(string logicalName, Entity preImage, Entity postImage) : base(logicalName)
         {
-            EntityPreImage = (T)(object)preImage;
-            EntityPostImage = (T)(object)postImage;
+            EntityPreImage = (T)preImage;
+            EntityPostImage = (T)postImage;
         }
 
         /// <summary>
@@ -48,9 +48,9 @@ namespace Lorvetro.smSys.Plugins.Repository
             {
                 return this[attributeName];
             }
-            else if (EntityPreImage != null && EntityPreImage.Contains(attributeName) && ((Entity)this.EntityPreImage)[attributeName] != null)
+            else if (EntityPreImage != null && EntityPreImage.Contains(attributeName) && EntityPreImage[attributeName] != null)
             {
-                return ((Entity)this.EntityPreImage)[attributeName];
+                return EntityPreImage[attributeName];
             }
             return null;
         }

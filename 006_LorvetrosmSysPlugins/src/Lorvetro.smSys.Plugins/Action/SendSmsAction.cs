@@ -166,13 +166,13 @@ namespace Lorvetro.smSys.Plugins.Action
                 }
                 else
                 {
-                    var entity2 = new SmsEntity()
+                    var entity = new SmsEntity()
                        {
                            Id = sms.Id,
                            SendResult = serviceResponse.Message
                        };
 
-                    smsRepository.UpdateEntity(entity2);
+                    smsRepository.UpdateEntity(entity);
                     smsRepository.SetState(sms.ToEntityReference(), SmsEntity.State.Open,
                         SmsEntity.Status.RetrySendToSmSys);
                 }

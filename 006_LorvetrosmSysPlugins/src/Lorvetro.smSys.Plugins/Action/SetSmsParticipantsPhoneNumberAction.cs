@@ -51,7 +51,6 @@ namespace Lorvetro.smSys.Plugins.Action
             {
                 var lineRepository = new SmsLineRepository(this.service);
                 SmsLineEntity line = lineRepository.GetEntityById(sms.LineRef);
-                sms.LineRef = sms.LineRef;
                 sms.SenderNo = line.Number;
                 return;
             }
