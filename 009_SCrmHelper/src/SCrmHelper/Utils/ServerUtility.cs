@@ -25,7 +25,7 @@ namespace SilverCRMHelper
         {
             try
             {
-            ScriptObject xrm = (ScriptObject)((ScriptObject)HtmlPage.Window).GetProperty("Xrm");
+            ScriptObject xrm = (ScriptObject)HtmlPage.Window.GetProperty("Xrm");
             ScriptObject page = (ScriptObject)xrm.GetProperty("Page");
                 ScriptObject context = (ScriptObject)page.GetProperty("context");
  
