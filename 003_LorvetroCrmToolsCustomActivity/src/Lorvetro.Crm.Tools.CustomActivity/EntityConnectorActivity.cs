@@ -215,8 +215,8 @@ namespace Lorvetro.Crm.Tools.CustomActivity
                     }
                     else
                     {
-                        Entity fEImage = workflowContext.PreEntityImages["PreBusinessEntity"];
-                        NewStatusCode.Set(executionContext, (fEImage.GetAttributeValue<OptionSetValue>("statuscode").Value));
+                        Entity preEntityImage = workflowContext.PreEntityImages["PreBusinessEntity"];
+                        NewStatusCode.Set(executionContext, (preEntityImage.GetAttributeValue<OptionSetValue>("statuscode").Value));
                     }
                 }
             }

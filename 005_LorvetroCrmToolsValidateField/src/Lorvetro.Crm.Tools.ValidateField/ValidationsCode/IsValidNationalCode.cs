@@ -36,7 +36,7 @@ namespace Lorvetro.Crm.Tools.ValidateField
                 }.ToList();
                 if (illegal.Contains(nationalCode)) return false;
                 char[] arrCharCode = nationalCode.ToCharArray();
-                int num0 = Convert.ToInt32(arrCharCode[0].ToString()) * 10;
+                int num1 = Convert.ToInt32(arrCharCode[0].ToString()) * 10;
                 int num2 = Convert.ToInt32(arrCharCode[1].ToString()) * 9;
                 int num3 = Convert.ToInt32(arrCharCode[2].ToString()) * 8;
                 int num4 = Convert.ToInt32(arrCharCode[3].ToString()) * 7;
@@ -46,7 +46,7 @@ namespace Lorvetro.Crm.Tools.ValidateField
                 int num8 = Convert.ToInt32(arrCharCode[7].ToString()) * 3;
                 int num9 = Convert.ToInt32(arrCharCode[8].ToString()) * 2;
                 int controlDigit = Convert.ToInt32(arrCharCode[9].ToString());
-                int sum = num0 + num2 + num3 + num4 + num5 + num6 + num7 + num8 + num9;
+                int sum = num1 + num2 + num3 + num4 + num5 + num6 + num7 + num8 + num9;
                 int remainder = sum % 11;
                 return (((remainder < 2) && (controlDigit == remainder)) || ((remainder >= 2) && ((11 - remainder) == controlDigit)));
             }

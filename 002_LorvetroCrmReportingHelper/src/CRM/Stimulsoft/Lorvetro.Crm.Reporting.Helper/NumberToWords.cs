@@ -17,10 +17,10 @@ namespace Lorvetro.Crm.Reporting.Helper
 
         public static string ChangeNumericToWords(double numb)
         {
-            double wholeDigit = numb % 1; // numbers after decimal point
-            double floatDigit = numb - wholeDigit; // numbers before decimal point
-            string strWdigit = wholeDigit == 0 ? "0" : (decimal.Parse(numb.ToString("R", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture) % 1).ToString(CultureInfo.InvariantCulture);
-            string strTotal = floatDigit.ToString("0") + "." + (strWdigit.Length > 1 ? strWdigit.Substring(2) : strWdigit);
+            double floatDigit = numb % 1; // numbers after decimal point
+            double wholeDigit = numb - floatDigit; // numbers before decimal point
+            string strFdigit = floatDigit == 0 ? "0" : (decimal.Parse(numb.ToString("R", CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture) % 1).ToString(CultureInfo.InvariantCulture);
+            string strTotal = wholeDigit.ToString("0") + "." + (strFdigit.Length > 1 ? strFdigit.Substring(2) : strFdigit);
             return changeToWords(strTotal, false);
         }
         public static string ChangeCurrencyToWords(string numb)

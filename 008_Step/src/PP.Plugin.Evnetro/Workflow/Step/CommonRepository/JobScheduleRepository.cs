@@ -81,7 +81,7 @@ namespace Lorvetro.timeSys.Workflow.GetRelatedJobSchedul
             string jobId = JobId.Get(executionContext);
             Guid singleEntityId = context.PrimaryEntityId;
             var repo = new JobScheduleRepository(Service);
-            Entity jobSchedule = repo.GetJobScheduleEntity(JobId.Get(executionContext), singleEntityId);
+            Entity jobSchedule = repo.GetJobScheduleEntity(jobId, singleEntityId);
             if (jobSchedule != null)
                 JobSchedule.Set(executionContext, jobSchedule.ToEntityReference());
             else

@@ -48,7 +48,7 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
             Dictionary<string, Entity> validatedActions = new Dictionary<string, Entity>();
             var actionRepo = new ActionRepository(Service);
             var sb = new System.Text.StringBuilder();
-            bool notValidAction = true;
+            bool allActionsValid = true;
             if (accountActionEntityRef != null)
             {
                 Entity action = actionRepo.GetAction(accountActionEntityRef, "AccountInput");
@@ -57,7 +57,7 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                 var accountInputFlag = ValidateCustomActionInputParameter(nodeList, "AccountInput", "account", sb, action);
                 var targetInputFlag = ValidateCustomActionInputParameter(nodeList, "Target", primaryEntity.LogicalName, sb, action);
                 if (!accountInputFlag || !targetInputFlag)
-                    notValidAction = false;
+                    allActionsValid = false;
                 validatedActions.Add("account", action);
             }
 
@@ -68,7 +68,7 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                 var contactInputFlag = ValidateCustomActionInputParameter(nodeList, "ContactInput", "contact", sb, action);
                 var targetInputFlag = ValidateCustomActionInputParameter(nodeList, "Target", primaryEntity.LogicalName, sb, action);
                 if (!contactInputFlag || !targetInputFlag)
-                    notValidAction = false;
+                    allActionsValid = false;
                 validatedActions.Add("contact", action);
             }
 
@@ -80,7 +80,7 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                 var userInputFlag = ValidateCustomActionInputParameter(nodeList, "UserInput", "systemuser", sb, action);
                 var targetInputFlag = ValidateCustomActionInputParameter(nodeList, "Target", primaryEntity.LogicalName, sb, action);
                 if (!userInputFlag || !targetInputFlag)
-                    notValidAction = false;
+                    allActionsValid = false;
                 validatedActions.Add("systemuser", action);
             }
 
@@ -92,7 +92,7 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                 var leadInputFlag = ValidateCustomActionInputParameter(nodeList, "LeadInput", "lead", sb, action);
                 var targetInputFlag = ValidateCustomActionInputParameter(nodeList, "Target", primaryEntity.LogicalName, sb, action);
                 if (!leadInputFlag || !targetInputFlag)
-                    notValidAction = false;
+                    allActionsValid = false;
                 validatedActions.Add("lead", action);
             }
 
@@ -105,11 +105,11 @@ namespace Lorvetro.timeSys.Workflow.ExecuteOnPartyList
                     nodeList, "FacilityInput", "equipment", sb, action);
                 var targetInputFlag = ValidateCustomActionInputParameter(nodeList, "Target", primaryEntity.LogicalName, sb, action);
                 if (!facilityInputFlag || !targetInputFlag)
-                    notValidAction = false;
+                    allActionsValid = false;
                 validatedActions.Add("equipment", action);
             }
 
-            if (notValidAction)
+            if (allActionsValid)
                 return validatedActions;
             else
                 throw new Exception(sb.ToString());
